@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Dialog showing a header and one of several texts chosen by index.
+/// </summary>
+[Serializable]
+public class DialogGeneralText : Dialog
+{
+	private string header;
+
+	private string[] content;
+
+	private int activeTextIndex;
+
+	public DialogGeneralText() : base(460f, 400f)
+	{
+	}
+
+	public virtual void setContent(string header, string[] texts)
+	{
+		this.header = header;
+		this.content = texts;
+	}
+
+	public virtual void setActiveText(int to)
+	{
+		this.activeTextIndex = to;
+	}
+
+	public override void drawDialogContent()
+	{
+		this.dY = this.dY + 10f;
+		GUI.Label(new Rect((float)((double)this.dX + 20.0), (float)this.dY, 400f, 40f), this.header, "largeText");
+		this.dY = this.dY + 80f;
+		Rect position = new Rect((float)((double)this.dX + 30.0), (float)this.dY, 350f, 200f);
+		// activeTextIndex must be a valid index into the texts given to setContent.
+		GUI.TextArea(position, this.content[this.activeTextIndex]);
+		this.dX = (float)((double)this.dX + 40.0);
+		this.dY = (float)((double)this.dY + 200.0);
+	}
+}

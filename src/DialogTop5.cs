@@ -1,0 +1,71 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Dialog listing the five best times of one level with name, time and car icon.
+/// </summary>
+[Serializable]
+public class DialogTop5 : Dialog
+{
+	public InGameUIScript ui;
+
+	private LevelData level;
+
+	public DialogTop5() : base(512f, 400f)
+	{
+	}
+
+	/// <summary>
+	/// Sets the level before enabling; this does not count towards enableLimit.
+	/// </summary>
+	public virtual void enable(LevelData level)
+	{
+		this.level = level;
+		this.enabled = true;
+	}
+
+	public override void drawDialogContent()
+	{
+		this.dY = this.dY + 10f;
+		GUI.Label(new Rect((float)((double)this.dX + 120.0), (float)this.dY, 250f, 40f), this.level.printableName, "largeText");
+		this.dY = this.dY + 30f;
+		// The Top 5 header image is drawn at half its size.
+		Rect position = new Rect((float)((double)this.dX + 120.0), (float)((double)this.dY + 40.0), (float)((double)this.ui.texTop5.width * 0.5), (float)((double)this.ui.texTop5.height * 0.5));
+		GUI.Label(position, this.ui.texTop5);
+		this.dY = this.dY + 100f;
+		this.dX = (float)((double)this.dX + 40.0);
+		string[] highScoreNames = HighScores.getHighScoreNames(this.level.id);
+		float[] highScoreTimes = HighScores.getHighScoreTimes(this.level.id);
+		int[] highScoreCars = HighScores.getHighScoreCars(this.level.id);
+		for (int i = 0; i < Extensions.get_length(highScoreTimes); i++)
+		{
+			float num = highScoreTimes[i];
+			string text = highScoreNames[i];
+			string text2 = GameStateScript.getTimeAsString(num);
+			// A non-positive time marks an empty slot, whose row is left blank but still takes 30
+			// px.
+			if (!((double)num > 0.0))
+			{
+				text2 = string.Empty;
+				text = string.Empty;
+			}
+			else if (text == string.Empty)
+			{
+				// A real time with no stored name is shown as "No name".
+				text = "No name";
+			}
+			if (text != string.Empty)
+			{
+				GUI.Label(new Rect((float)((double)this.dX + 25.0), (float)this.dY, 200f, 20f), (i + 1) + ".", "LargeText");
+				Rect position2 = new Rect((float)((double)this.dX + 280.0), (float)(this.dY + 2f), 32f, 32f);
+				// Car ids index texTrucks, so each stored car id needs an icon there.
+				GUI.Label(position2, this.ui.texTrucks[highScoreCars[i]]);
+				GUI.Label(new Rect((float)((double)this.dX + 50.0), (float)this.dY, 200f, 20f), text, "LargeText");
+				GUI.Label(new Rect((float)((double)this.dX + 200.0), (float)this.dY, 200f, 20f), text2, "LargeText");
+			}
+			this.dY = this.dY + 30f;
+		}
+		this.dY = this.dY + 50f;
+	}
+}

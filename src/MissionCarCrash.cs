@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MissionCarCrash : MonoBehaviour {
+	public Transform worldPlayer;
+	public Transform worldCamera;
+	public GUIText GUITime;
+	public float startTime;
+    public int maxCrashAmount = 0;
+    public GameObject gameState;
+	GUIText GUIInstance;
+    float timeLeft;
+
+    public void Start()
+    {
+        GUIInstance = (GUIText)Instantiate(GUITime, new Vector3(0.02f, 0.96f, 0), Quaternion.identity);
+        timeLeft = startTime;
+    }
+	
+	/// <summary>
+	/// The mission ends when time runs out or the crash count reaches maxCrashAmount. With the
+	/// default of 0 it ends on the first step.
+	/// </summary>
+	public void FixedUpdate()
+    {
+        CarScript car = (CarScript)worldPlayer.GetComponent("CarScript");
+        GameStateScript state = (GameStateScript)gameState.GetComponent("GameStateScript");
+        GUIInstance.text = "Crashed: " + state.main.playerCrashedCars + "/" + maxCrashAmount;
+        timeLeft -= Time.fixedDeltaTime;
+        bool skip = false;
+        if (!(timeLeft > 0)) skip = true;
+        if (state.main.playerCrashedCars >= maxCrashAmount) skip = true;
+        if(!skip) GUIInstance.text += "\n" + ("Time left: " + state.getTimeAsString(timeLeft));
+        else
+        {
+            // gameOver is called again on every later physics step as well.
+            car.gameOver(4);
+            GrayscaleEffect gray = (GrayscaleEffect)worldCamera.GetComponent(typeof(GrayscaleEffect));
+            if (gray != null) gray.enabled = true;
+        }
+	}
+}
