@@ -33,7 +33,7 @@ public class CarExploScript : MonoBehaviour {
                     GameStateScript script = (GameStateScript)gameState.GetComponent("GameStateScript");
                     // Each car explodes once, so it adds exactly one to the crash tally that the
                     // crash mission reads.
-                    script.main.playerCrashedCars += 1;
+                    GameStateScript.main.playerCrashedCars += 1;
                 }
                 shoot();
                 break;

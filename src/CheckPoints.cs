@@ -164,3 +164,12 @@ public class CheckPoints : MonoBehaviour
         checkPoints[0].obj.renderer.material = materialActive;
     }
 }
+
+/// <summary>
+/// One checkpoint of the lap, wrapping its world object.
+/// </summary>
+[Serializable]
+public class CheckPoint
+{
+    public GameObject obj;
+}

@@ -413,6 +413,15 @@ public bool didUnlockLevel ()
 }
 
 
+/// <summary>
+/// Keeps a result that ends a level without addResult, e.g. a jump distance, as the best result.
+/// </summary>
+public void newSavedResult (float result, int car, int medal)
+{
+	main.bestTime = result;
+	HighScores.newSavedResult(main.selectedLevel.id, car, result, medal, isNextLevelOpen(main.selectedLevel.id));
+}
+
 public string getSavedResultAsString (int levelId) { return HighScores.getBestResultAsString (levelId); }
 public float getBestResult (int level) { return HighScores.getBestTime(level); }
 public int getBestMedal (int level) { return HighScores.getBestMedal(level); }

@@ -24,14 +24,14 @@ public class MissionCarCrash : MonoBehaviour {
 	/// </summary>
 	public void FixedUpdate()
     {
-        CarScript car = (CarScript)worldPlayer.GetComponent("CarScript");
+        CarScript2D car = (CarScript2D)worldPlayer.GetComponent("CarScript2D");
         GameStateScript state = (GameStateScript)gameState.GetComponent("GameStateScript");
-        GUIInstance.text = "Crashed: " + state.main.playerCrashedCars + "/" + maxCrashAmount;
+        GUIInstance.text = "Crashed: " + GameStateScript.main.playerCrashedCars + "/" + maxCrashAmount;
         timeLeft -= Time.fixedDeltaTime;
         bool skip = false;
         if (!(timeLeft > 0)) skip = true;
-        if (state.main.playerCrashedCars >= maxCrashAmount) skip = true;
-        if(!skip) GUIInstance.text += "\n" + ("Time left: " + state.getTimeAsString(timeLeft));
+        if (GameStateScript.main.playerCrashedCars >= maxCrashAmount) skip = true;
+        if(!skip) GUIInstance.text += "\n" + ("Time left: " + GameStateScript.getTimeAsString(timeLeft));
         else
         {
             // gameOver is called again on every later physics step as well.

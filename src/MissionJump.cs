@@ -18,7 +18,7 @@ public class MissionJump : MonoBehaviour {
     }
 	
 	public void FixedUpdate(){
-        CarScript car = (CarScript)worldPlayer.GetComponent("CarScript");
+        CarScript2D car = (CarScript2D)worldPlayer.GetComponent("CarScript2D");
         GameStateScript state = (GameStateScript)gameState.GetComponent("GameStateScript");
         var distance = car.longJumpDistance;
         // Jumps shorter than 10 are shown and saved as 0.
@@ -27,13 +27,13 @@ public class MissionJump : MonoBehaviour {
         timeLeft -= Time.fixedDeltaTime;
         if (timeLeft > 0)
         {
-            GUIInstance.text += "\n" + ("Time left: " + state.getTimeAsString(timeLeft));
+            GUIInstance.text += "\n" + ("Time left: " + GameStateScript.getTimeAsString(timeLeft));
         }
         else
         {
             // The jump distance is stored in the bestTime field, so it is compared with the
             // previous record as a distance.
-            if (distance > state.main.bestTime) state.newSavedResult(distance, 0, 0);
+            if (distance > GameStateScript.main.bestTime) state.newSavedResult(distance, 0, 0);
             car.gameOver(3);
             GrayscaleEffect gray = (GrayscaleEffect)worldCamera.GetComponent(typeof(GrayscaleEffect));
             if (gray != null) gray.enabled = true;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MouseTools {
+	public static void hideCursor () {
+		Screen.showCursor = false;
+	}
+}
