@@ -102,6 +102,13 @@ public class GameScript : MonoBehaviour
 			((MissionCarCrash)mcc).worldCamera = cam;
 		}
 
+		object mj = ((UnityEngine.Component)this).GetComponent("MissionJump");
+		if(mj!=null)
+		{
+			((MissionJump)mj).worldPlayer = player;
+			((MissionJump)mj).worldCamera = cam;
+		}
+
 		object nscript = ((UnityEngine.Component)this).GetComponent("ContinuousNitro");
 		if(nscript!=null)
 			((ContinuousNitro)nscript).worldPlayer = player;

@@ -58,9 +58,12 @@ public class InGameUIScript : MonoBehaviour {
 		float x = Screen.width / 2 - 460;
 		UIBuilder.createListBg(new Rect(x, 100, 400, 460));
 		UIBuilder.createShadedLabel(new Rect(x + 30, 120, 350, 40), "Time: " + GameStateScript.getTimeAsString(time), "largeText");
-		int medal = state.playerPlace - 1;
-		GUI.Label(new Rect(x + 30, 170, 64, 64), texMedals[medal]);
-		UIBuilder.createShadedLabel(new Rect(x + 110, 180, 250, 40), MEDAL_NAMES[medal], "largeText");
+		// A mission ends the run without a result, so without a medal.
+		if (state.resultAmount > 0) {
+			int medal = state.playerPlace - 1;
+			GUI.Label(new Rect(x + 30, 170, 64, 64), texMedals[medal]);
+			UIBuilder.createShadedLabel(new Rect(x + 110, 180, 250, 40), MEDAL_NAMES[medal], "largeText");
+		}
 		if (state.didUnlockLevel())
 			UIBuilder.createShadedLabel(new Rect(x + 30, 240, 350, 40), "New level unlocked!", "largeText");
 
