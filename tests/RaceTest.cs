@@ -39,9 +39,12 @@ public class RaceTest : GameTest {
 		GameObject rock = new GameObject("Rock");
 		rock.AddComponent<Rigidbody>();
 		rock.transform.parent = sleeper.transform;
+		ContinuousNitro nitro = find<GameScript>().gameObject.AddComponent<ContinuousNitro>();
 		Host.frames(1);
 		Assert.True(rock.rigidbody.IsSleeping());
 		CarScript2D truck = car();
+		Assert.Same(truck.transform, nitro.worldPlayer);
+		Assert.Equal(1, truck.nitroValue);
 		Assert.Equal("TheCar", truck.name);
 		Assert.Equal(29, truck.maxSpeed);
 		Assert.Equal(find<GameScript>().gameState, truck.gameState);
