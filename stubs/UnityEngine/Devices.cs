@@ -36,7 +36,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen
@@ -46,7 +46,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 768;
 		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; } = true;
-		public static Resolution[] resolutions => Enumerable.Range(0, sizes.Length / 2).Select(i => new Resolution { width = sizes[2 * i], height = sizes[2 * i + 1], refreshRate = 60 }).ToArray();
+		public static Resolution[] resolutions => Enumerable.Range(0, sizes.Length / 2).Select(i => new Resolution { width = sizes[2 * i], height = sizes[2 * i + 1] }).ToArray();
 		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
 	}
 
@@ -72,7 +72,6 @@ namespace UnityEngine
 		public static bool quitRequested;
 		public static string loadedLevelName { get; set; } = "";
 		public static bool isLoadingLevel => levelToLoad != null;
-		public static bool isEditor => false;
 		public static void LoadLevel(string name) => levelToLoad = name;
 		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 		public static void Quit() => quitRequested = true;
@@ -89,7 +88,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => prefs[key] = value;
 		public static void SetString(string key, string value) => prefs[key] = value;
 		public static bool HasKey(string key) => prefs.ContainsKey(key);
-		public static void DeleteKey(string key) => prefs.Remove(key);
 		public static void DeleteAll() => prefs.Clear();
 		public static void Save() { }
 	}
@@ -105,13 +103,12 @@ namespace UnityEngine
 	}
 
 	// Blocking: the GET is done in the constructor.
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		public string data { get; private set; } = "";
 		public string text => data;
 		public string error { get; private set; }
-		public bool isDone { get; private set; }
 
 		public WWW(string url)
 		{
@@ -124,8 +121,6 @@ namespace UnityEngine
 				}
 			}
 			catch (Exception e) { error = e.Message; }
-			isDone = true;
 		}
-		public void Dispose() { }
 	}
 }

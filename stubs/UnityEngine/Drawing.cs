@@ -7,12 +7,6 @@ namespace UnityEngine
 		public int height { get; set; }
 	}
 
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
-
 	public class MovieTexture : Texture
 	{
 		public bool loop;
@@ -38,7 +32,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material material { get; set; }
-		public Material sharedMaterial { get => material; set => material = value; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -47,7 +40,6 @@ namespace UnityEngine
 	{
 		Mesh m;
 		public Mesh mesh { get => m ?? (m = new Mesh()); set => m = value; }
-		public Mesh sharedMesh { get => mesh; set => m = value; }
 	}
 
 	public class Mesh : Object
@@ -66,25 +58,10 @@ namespace UnityEngine
 			colors = new Color[0];
 		}
 		public void RecalculateBounds() { }
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[vertices.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
-			{
-				int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
-				Vector3 face = Vector3.Cross(vertices[b] - vertices[a], vertices[c] - vertices[a]);
-				n[a] += face;
-				n[b] += face;
-				n[c] += face;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			normals = n;
-		}
 	}
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
 		// The first enabled camera tagged "MainCamera", else the first camera.
 		public static Camera main
 		{

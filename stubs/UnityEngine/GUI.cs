@@ -62,19 +62,11 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) => Show("label", text, null);
 		public static void Label(Rect position, Texture image) => Show("label", Name(image), null);
 		public static void Label(Rect position, string text, GUIStyle style) => Show("label", text, style);
-		public static void Label(Rect position, Texture image, GUIStyle style) => Show("label", Name(image), style);
-		public static void Box(Rect position, string text) => Show("box", text, null);
 		public static void Box(Rect position, string text, GUIStyle style) => Show("box", text, style);
 		public static bool Button(Rect position, string text) => Press(text, null);
-		public static bool Button(Rect position, Texture image) => Press(Name(image), null);
-		public static bool Button(Rect position, string text, GUIStyle style) => Press(text, style);
 		public static bool Button(Rect position, Texture image, GUIStyle style) => Press(Name(image), style);
-		public static string TextField(Rect position, string text) => Edit("textfield", text, -1, null);
 		public static string TextField(Rect position, string text, int maxLength) => Edit("textfield", text, maxLength, null);
-		public static string TextField(Rect position, string text, GUIStyle style) => Edit("textfield", text, -1, style);
 		public static string TextArea(Rect position, string text) => Edit("textarea", text, -1, null);
-		public static string TextArea(Rect position, string text, GUIStyle style) => Edit("textarea", text, -1, style);
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => Slide(value, leftValue, rightValue);
 	}
 
 	public sealed class GUILayoutOption
@@ -99,25 +91,15 @@ namespace UnityEngine
 		public static void Label(Texture image, params GUILayoutOption[] options) => GUI.Show("label", GUI.Name(image), null);
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Show("label", text, style);
 		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) => GUI.Show("label", GUI.Name(image), style);
-		public static void Box(string text, params GUILayoutOption[] options) => GUI.Show("box", text, null);
-		public static void Box(Texture image, params GUILayoutOption[] options) => GUI.Show("box", GUI.Name(image), null);
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Show("box", text, style);
-		public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) => GUI.Show("box", GUI.Name(image), style);
 		public static bool Button(string text, params GUILayoutOption[] options) => GUI.Press(text, null);
-		public static bool Button(Texture image, params GUILayoutOption[] options) => GUI.Press(GUI.Name(image), null);
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Press(text, style);
 		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) => GUI.Press(GUI.Name(image), style);
-		public static string TextField(string text, params GUILayoutOption[] options) => GUI.Edit("textfield", text, -1, null);
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => GUI.Edit("textfield", text, maxLength, null);
-		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Edit("textfield", text, -1, style);
-		public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) => GUI.Edit("textfield", text, maxLength, style);
-		public static string TextArea(string text, params GUILayoutOption[] options) => GUI.Edit("textarea", text, -1, null);
-		public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Edit("textarea", text, -1, style);
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => GUI.Slide(value, leftValue, rightValue);
 		public static float VerticalSlider(float value, float topValue, float bottomValue, params GUILayoutOption[] options) => GUI.Slide(value, topValue, bottomValue);
 
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) => Open();
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) => Open();
 		public static void EndHorizontal() => Close("EndHorizontal");

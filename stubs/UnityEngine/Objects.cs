@@ -296,8 +296,6 @@ namespace UnityEngine
 			}
 		}
 		internal List<Transform> Kids() { kids.RemoveAll(k => k.destroyed || !ReferenceEquals(k.par, this)); return kids; }
-		public int childCount => Kids().Count;
-		public Transform GetChild(int index) => Kids()[index];
 		public Transform Find(string name)
 		{
 			var t = this;
@@ -311,8 +309,6 @@ namespace UnityEngine
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-		public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
-		public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 		public void Rotate(Vector3 eulerAngles) => localRotation = localRotation * Quaternion.Euler(eulerAngles);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
