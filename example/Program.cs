@@ -9,6 +9,10 @@ using UnityEngine;
 
 public class Host {
 	public static string MENU_SCENE = "MenuBgScene3D";
+	/// <summary>
+	/// Where saved progress and settings are kept, in the folder the host is started from.
+	/// </summary>
+	public static string PREFS_FILE = "playerprefs.txt";
 
 	private static HashSet<MonoBehaviour> awoken = new HashSet<MonoBehaviour>();
 	private static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
@@ -17,16 +21,18 @@ public class Host {
 		string url = Environment.GetEnvironmentVariable("WEB_VERSION_URL");
 		if (url != null)
 			GameData.WEB_VERSION_URL = url;
+		PlayerPrefs.file = PREFS_FILE;
 		loadLevel(MENU_SCENE);
 		frames(1);
 		print();
 		string line;
 		while (!Application.quitRequested && (line = Console.ReadLine()) != null) {
 			Console.WriteLine("> " + line);
-			if (!command(line.Trim()))
+			if (!command(line.Trim()) && !Application.quitRequested)
 				break;
 			print();
 		}
+		PlayerPrefs.Save();
 	}
 
 	/// <summary>

@@ -1,6 +1,8 @@
 // Stand-in of Unity's engine (UnityEngine) for building and running the game without Unity: time, input, screen, quality, application, saved prefs, log, WWW.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 
@@ -89,7 +91,31 @@ namespace UnityEngine
 		public static void SetString(string key, string value) => prefs[key] = value;
 		public static bool HasKey(string key) => prefs.ContainsKey(key);
 		public static void DeleteAll() => prefs.Clear();
-		public static void Save() { }
+
+		// Host hook: the file that keeps the prefs, a line a key: name, type and value, tab-separated,
+		// in the invariant culture. Naming it reads its keys; with none named they stay in memory.
+		static string path;
+		public static string file
+		{
+			get => path;
+			set
+			{
+				path = value;
+				if (!File.Exists(path)) return;
+				foreach (var line in File.ReadAllLines(path))
+				{
+					var part = line.Split('\t', 3);
+					prefs[part[0]] = part[1] == "int" ? int.Parse(part[2], CultureInfo.InvariantCulture)
+						: part[1] == "float" ? float.Parse(part[2], CultureInfo.InvariantCulture) : (object)part[2];
+				}
+			}
+		}
+		public static void Save()
+		{
+			if (path == null) return;
+			File.WriteAllLines(path, prefs.Select(p => p.Key + "\t" + (p.Value is int ? "int" : p.Value is float ? "float" : "string")
+				+ "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+		}
 	}
 
 	public static class Debug
