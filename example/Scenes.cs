@@ -165,8 +165,10 @@ public class Scenes {
 		GameObject chassis = child(body, "CarChassis", new Vector3(0, 1, 0), typeof(SphereCollider));
 		((SphereCollider) chassis.GetComponent(typeof(SphereCollider))).radius = 1;
 		string[] wheels = { "FR", "FL", "BR", "BL" };
+		// The wheels' forward axis points the way the truck drives, +x.
 		for (int i = 0; i < 4; i++)
-			child(body, wheels[i], new Vector3(i < 2 ? 1.5f : -1.5f, 0, i % 2 == 0 ? 0.8f : -0.8f), typeof(Rigidbody), typeof(SphereCollider), typeof(CarScriptTires));
+			child(body, wheels[i], new Vector3(i < 2 ? 1.5f : -1.5f, 0, i % 2 == 0 ? 0.8f : -0.8f), typeof(Rigidbody), typeof(SphereCollider), typeof(CarScriptTires))
+				.transform.localRotation = Quaternion.Euler(0, 90, 0);
 		car.waterBR = emitter(body, "Water", null);
 		car.dustBR = emitter(body, "Dust", typeof(DustParticleScript));
 		car.dirtBR = emitter(body, "Dirt", typeof(DirtParticleScript));

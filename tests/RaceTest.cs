@@ -135,12 +135,14 @@ public class RaceTest : GameTest {
 		Assert.Contains("This demo contains 2 levels, the Full game contains all the levels.", texts());
 	}
 
+	// Rolling straight leaves no new mark; tilted against its motion, rear wheels down, the truck slides and marks.
 	[Fact]
 	public void wheelsMarkSkidsRaiseDirtAndSplash () {
 		startRace();
 		driveTo(50);
 		CarScript2D truck = car();
-		Assert.NotEmpty(find<Skidmarks>().GetComponent<MeshFilter>().mesh.vertices);
+		MeshFilter marks = find<Skidmarks>().GetComponent<MeshFilter>();
+		Assert.DoesNotContain(marks.mesh.vertices, v => v.x > 1);
 		Assert.True(truck.dustBR.particleCount > 0);
 		int dirt = truck.dirtBR.particleCount;
 		Assert.True(dirt > 0);
@@ -149,6 +151,9 @@ public class RaceTest : GameTest {
 		Host.frames(2);
 		Assert.True(truck.waterBR.emit);
 		Assert.Equal(dirt, truck.dirtBR.particleCount);
+		Host.hold("Horizontal", -1);
+		Host.frames(20);
+		Assert.Contains(marks.mesh.vertices, v => v.x > 50);
 	}
 
 	// R: back to the checkpoint before the active one with the bodies restored; just after the start, a restart.
