@@ -11,8 +11,6 @@ namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
 		// A Type as target calls the type's static members.
 		public static object Invoke(object target, string name, object[] args)
 		{
@@ -22,7 +20,7 @@ namespace Boo.Lang.Runtime
 			MethodInfo best = null;
 			int bestScore = -1;
 			for (var t = type; t != null; t = t.BaseType)
-				foreach (var m in t.GetMethods(All))
+				foreach (var m in t.GetMethods(Reflect.All))
 				{
 					if (m.Name != name || m.IsGenericMethodDefinition || (self == null && !m.IsStatic)) continue;
 					var ps = m.GetParameters();
@@ -49,9 +47,9 @@ namespace Boo.Lang.Runtime
 			object self = target is Type ? null : target;
 			for (var t = type; t != null; t = t.BaseType)
 			{
-				var p = t.GetProperty(name, All);
+				var p = t.GetProperty(name, Reflect.All);
 				if (p != null && p.GetIndexParameters().Length == 0) return Reflect.Call(p.GetGetMethod(true), p.GetGetMethod(true).IsStatic ? null : self, null);
-				var f = t.GetField(name, All);
+				var f = t.GetField(name, Reflect.All);
 				if (f != null) return f.GetValue(f.IsStatic ? null : self);
 			}
 			throw new MissingMemberException(type.FullName, name);
