@@ -212,9 +212,10 @@ public class CameraMain : MonoBehaviour {
 		Vector3 dir = new Vector3(x, 2000, z);
 		Vector3 vec = Vector3.up;
 		vec.y = -1;
-		// Casts down from a height of 2000 over 4000 units. The last hit is used as the ground,
-		// and -2000 is returned when nothing is hit.
-		hits = Physics.RaycastAll(dir,vec,4000, ~LayerMask.NameToLayer("WaterLevel"));
+		// Casts down from a height of 2000 over 4000 units. The hits are sorted by distance and the
+		// last, lowest one is used as the ground, and -2000 is returned when nothing is hit.
+		hits = Physics.RaycastAll(dir,vec,4000, ~(1 << LayerMask.NameToLayer("WaterLevel")));
+		Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		if(hits.Length > 0) return hits[hits.Length - 1].point.y;
 		return -2000;
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using Boo.Lang;
 
@@ -26,7 +27,7 @@ public class VersionUpdater : MonoBehaviour {
 		Application.OpenURL(
 		        GameData.WEB_UPDATE_URL
 		        + "?version="
-		        + GameData.VERSION
+		        + GameData.VERSION.ToString(CultureInfo.InvariantCulture)
 		);
 	}
 
@@ -38,7 +39,7 @@ public class VersionUpdater : MonoBehaviour {
 	public IEnumerator checkUpdate () {
 		string url = GameData.WEB_VERSION_URL
 		        + "?version="
-		        + GameData.VERSION;
+		        + GameData.VERSION.ToString(CultureInfo.InvariantCulture);
 		WWW www = new WWW(url);
 		yield return www;
 		// A reply containing "<" is taken as an HTML page rather than a version number, and is
@@ -47,7 +48,7 @@ public class VersionUpdater : MonoBehaviour {
 			Debug.LogError("Update server did not respond correctly, assuming there is not update...");
 		} else {
 			// The reply must parse as a float, and versions are compared numerically.
-			float latestVersion = float.Parse(www.data);
+			float latestVersion = float.Parse(www.data, CultureInfo.InvariantCulture);
 			if (latestVersion > GameData.VERSION) {
 				needsUpdate = true;
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -154,7 +155,7 @@ public class MenuTest : GameTest {
 		}
 	}
 
-	/// Only a newer version offers the update page; a server error or an HTML page is no update.
+	/// Only a newer version offers the update page; a server error or an HTML page is no update, also where the decimal separator is a comma.
 	[Fact]
 	public void updateCheckOffersUpdatePage () {
 		FieldInfo needsUpdate = typeof(VersionUpdater).GetField("needsUpdate", BindingFlags.NonPublic | BindingFlags.Static);
@@ -167,6 +168,7 @@ public class MenuTest : GameTest {
 		listener.Prefixes.Add(server);
 		string asked = null;
 		string answer = null;
+		CultureInfo culture = CultureInfo.CurrentCulture;
 		void serve (IAsyncResult ar) {
 			HttpListenerContext c = listener.EndGetContext(ar);
 			asked = c.Request.RawUrl;
@@ -176,6 +178,7 @@ public class MenuTest : GameTest {
 		}
 		try {
 			needsUpdate.SetValue(null, false);
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			listener.Start();
 			load(Host.MENU_SCENE);
 			GameData.WEB_VERSION_URL = server;
@@ -192,6 +195,7 @@ public class MenuTest : GameTest {
 			Assert.Contains("OpenURL " + GameData.WEB_UPDATE_URL + "?version=1.2", Debug.messages);
 		} finally {
 			GameData.WEB_VERSION_URL = url;
+			CultureInfo.CurrentCulture = culture;
 			needsUpdate.SetValue(null, false);
 			listener.Close();
 		}

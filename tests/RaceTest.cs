@@ -77,6 +77,8 @@ public class RaceTest : GameTest {
 		Host.frames(50);
 		Assert.True(truck.rigidbody.velocity.x > 5 && truck.engineRPM > truck.minRPM && exhaust.maxEmission > idle);
 		Assert.True(find<CameraMain>().transform.position.x > 5);
+		// The camera's ground sample hits the terrain, so its height correction stays small.
+		Assert.True(find<CameraMain>().heightDifference > -1);
 		Assert.False(truck.flameTrail.emit);
 		Host.hold("LeftShift", 1);
 		Host.frames(2);

@@ -128,11 +128,11 @@ namespace UnityEngine
 			}
 		}
 
-		// Only the ground is hit: where a downward ray crosses y = 0 within the distance.
+		// Only the ground, on the Default layer, is hit: where a downward ray crosses y = 0 within the distance, when the mask takes that layer.
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = -5)
 		{
 			Vector3 d = direction.normalized;
-			if (d.y >= 0 || origin.y < 0) return new RaycastHit[0];
+			if (d.y >= 0 || origin.y < 0 || (layerMask & 1) == 0) return new RaycastHit[0];
 			float t = origin.y / -d.y;
 			if (t > distance) return new RaycastHit[0];
 			return new[] { new RaycastHit { point = new Vector3(origin.x + d.x * t, 0, origin.z + d.z * t), normal = Vector3.up, distance = t, collider = Terrain } };
