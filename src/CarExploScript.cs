@@ -51,5 +51,5 @@ public class CarExploScript : MonoBehaviour {
 		OneShotAudio.Play(exploSound, transform.position, 1f, 0.05f);
 	}
 	
-	public void DestroyNow(){ DestroyObject(explo); }
+	public void DestroyNow(){ DestroyObject(explo.gameObject); }
 }

@@ -34,6 +34,8 @@ public class FlameTrail : MonoBehaviour
     private GameObject o;
 
     public void Start () {
+        // OnEnable has made the trail already.
+        if (o != null) return;
         // Unparented at the origin with identity transform, so world-space vertices render where
         // they are computed.
         o = new GameObject("Trail");
@@ -95,7 +97,8 @@ public class FlameTrail : MonoBehaviour
             ((Point)points[i]).position = this.transform.position - lookDir * positionFix+(i-points.length+1)*lookDir*length+positionFixY*upDir;
         }
 
-        for (i = 0; i < points.length; i++) {
+        // Backwards, so that a removal skips no point.
+        for (i = points.length - 1; i >= 0; i--) {
             Point point = (Point)points[i];
             if (Time.time-point.timeCreated > lifeTime) {
                 points.RemoveAt(i);

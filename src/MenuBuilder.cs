@@ -49,6 +49,8 @@ public class MenuBuilder : MonoBehaviour {
 			removeScale();
 			GUIUtility.ScaleAroundPivot(new Vector2(unscale, unscale), new Vector2(Screen.width * .5f, Screen.height * .25f ));
 			scale = unscale;
+		} else {
+			scale = 1;
 		}
 	}
 
