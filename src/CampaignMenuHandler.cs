@@ -61,12 +61,12 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		// Scrolls so the last played level's row is in view, one row above it where there is one.
 		// Integer division makes ids 2..4 give row 0 and id 5 give row 1, i.e. 260 px; ids 0 and 1
 		// give a negative row, clamped to 0 below.
-		float num = (float)Mathf.Floor((float)((this.getLastPlayedLevelId() - 2) / 3)) * (float)LEVEL_BUTTON_SIZE_Y;
-		if (num < 0f)
+		float scrollY = (float)Mathf.Floor((float)((this.getLastPlayedLevelId() - 2) / 3)) * (float)LEVEL_BUTTON_SIZE_Y;
+		if (scrollY < 0f)
 		{
-			num = 0f;
+			scrollY = 0f;
 		}
-		this.scrollPosition.y = num;
+		this.scrollPosition.y = scrollY;
 	}
 
 	public virtual void OnGUI()
@@ -79,30 +79,30 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		}
 		// Scroll box width is one button per column plus 50 px; with 3 columns that is 280*3+50 =
 		// 890.
-		double num = LEVEL_BUTTON_SIZE_X * (double)LEVEL_BUTTONS_PER_ROW + 50.0;
-		MenuBuilder.startMenu(this.headerImage, this.headerBg, num, -30);
+		double boxWidth = LEVEL_BUTTON_SIZE_X * (double)LEVEL_BUTTONS_PER_ROW + 50.0;
+		MenuBuilder.startMenu(this.headerImage, this.headerBg, boxWidth, -30);
 		// Mouse position converted to unscaled menu coordinates with y measured from the top,
 		// matching the GUI layout space.
-		int num2 = (int)(((float)Screen.height - Input.mousePosition.y) / (float)MenuBuilder.getScale());
-		int num3 = (int)(Input.mousePosition.x / (float)MenuBuilder.getScale());
+		int mouseY = (int)(((float)Screen.height - Input.mousePosition.y) / (float)MenuBuilder.getScale());
+		int mouseX = (int)(Input.mousePosition.x / (float)MenuBuilder.getScale());
 		// Hover scrolling only applies when no Top 5 dialog is open, no menu animation runs, and
 		// the pointer is inside the box width minus 25 px.
-		if (!this.top5Dialog.isEnabled() && !MenuBuilder.isAnimating() && (float)num3 > (float)MenuBuilder.getMenuStartX() && (float)num3 < (float)MenuBuilder.getMenuStartX() + num - 25.0)
+		if (!this.top5Dialog.isEnabled() && !MenuBuilder.isAnimating() && (float)mouseX > (float)MenuBuilder.getMenuStartX() && (float)mouseX < (float)MenuBuilder.getMenuStartX() + boxWidth - 25.0)
 		{
 			// Top tenth of the scroll box (plus 30 px above it) scrolls up; bottom tenth (plus 30
 			// px below) scrolls down. With a 500 px box each zone is 50 px plus the margin.
-			if (num2 > MenuBuilder.getMenuStartY() - 30 && (float)num2 < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f)
+			if (mouseY > MenuBuilder.getMenuStartY() - 30 && (float)mouseY < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f)
 			{
 				this.scrollPosition.y = (float)((double)this.scrollPosition.y - this.mouseScrollSpeed * (double)Time.deltaTime);
 			}
-			else if ((float)num2 < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize + 30f && (float)num2 > (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f * 9f)
+			else if ((float)mouseY < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize + 30f && (float)mouseY > (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f * 9f)
 			{
 				this.scrollPosition.y = (float)((double)this.scrollPosition.y + this.mouseScrollSpeed * (double)Time.deltaTime);
 			}
 		}
 		this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[]
 		{
-			GUILayout.Width((float)num),
+			GUILayout.Width((float)boxWidth),
 			GUILayout.Height(this.scrollBoxSize)
 		});
 		GUILayout.BeginVertical(new GUILayoutOption[0]);
@@ -123,11 +123,11 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		// levels in rows of 3 add 2 spaces.
 		if (i % LEVEL_BUTTONS_PER_ROW > 0)
 		{
-			int num4 = (int)((double)LEVEL_BUTTONS_PER_ROW - (double)i % (double)LEVEL_BUTTONS_PER_ROW);
-			while (num4 > 0)
+			int emptySlots = (int)((double)LEVEL_BUTTONS_PER_ROW - (double)i % (double)LEVEL_BUTTONS_PER_ROW);
+			while (emptySlots > 0)
 			{
 				GUILayout.Space((float)LEVEL_BUTTON_SIZE_X);
-				num4 = (int)((float)num4 - 1f);
+				emptySlots = (int)((float)emptySlots - 1f);
 			}
 		}
 		GUILayout.EndHorizontal();
@@ -178,7 +178,7 @@ public class CampaignMenuHandler : AbstractMenuHandler
 	/// </summary>
 	public virtual void createLevelButton(LevelData dat)
 	{
-		object obj = this.gameState.GetComponent("GameStateScript");
+		object gameStateScript = this.gameState.GetComponent("GameStateScript");
 		GUILayout.BeginVertical(new GUILayoutOption[0]);
 		GUILayout.Label(string.Empty, "levelButtonBg", new GUILayoutOption[0]);
 		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -204,15 +204,15 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		GUILayout.Space(-15f);
 		// The record, and the Top 5 button with it, appear only when a saved result for this level
 		// exists.
-		object obj2 = UnityRuntimeServices.Invoke(obj, "getSavedResultAsString", new object[]
+		object savedResult = UnityRuntimeServices.Invoke(gameStateScript, "getSavedResultAsString", new object[]
 		{
 			dat.id
 		}, typeof(MonoBehaviour));
-		if (!RuntimeServices.EqualityOperator(obj2, null))
+		if (!RuntimeServices.EqualityOperator(savedResult, null))
 		{
 			MenuBuilder.createShadedLabel("Record:", LEVEL_BUTTON_SIZE_X / 3.0, "LargeText");
 			GUILayout.Space(-5f);
-			MenuBuilder.createShadedLabel((string)RuntimeServices.Coerce(RuntimeServices.Invoke(obj, "getSavedResultAsString", new object[]
+			MenuBuilder.createShadedLabel((string)RuntimeServices.Coerce(RuntimeServices.Invoke(gameStateScript, "getSavedResultAsString", new object[]
 			{
 				dat.id
 			}), typeof(string)), LEVEL_BUTTON_SIZE_X / 3.0, "LargeText");
@@ -233,19 +233,19 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		GUILayout.EndHorizontal();
 		if (this.isOpen(dat))
 		{
-			string text = "Go for Gold";
+			string caption = "Go for Gold";
 			int bestMedal = HighScores.getBestMedal(dat.id);
 			// Medal 0 and 3 get different captions; the other medal values keep the default
 			// caption.
 			if (bestMedal == 0)
 			{
-				text = "Improve Your Time";
+				caption = "Improve Your Time";
 			}
 			else if (bestMedal == 3)
 			{
-				text = "Start Level";
+				caption = "Start Level";
 			}
-			if (MenuBuilder.createButton(text, false))
+			if (MenuBuilder.createButton(caption, false))
 			{
 				this.startLevel(dat);
 			}
@@ -270,8 +270,8 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		}
 		else if (this.isOpen(dat))
 		{
-			object obj = this.gameState.GetComponent("GameStateScript");
-			UnityRuntimeServices.Invoke(obj, "setSelectedLevel", new object[]
+			object gameStateScript = this.gameState.GetComponent("GameStateScript");
+			UnityRuntimeServices.Invoke(gameStateScript, "setSelectedLevel", new object[]
 			{
 				dat
 			}, typeof(MonoBehaviour));

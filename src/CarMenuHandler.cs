@@ -48,9 +48,9 @@ public class CarMenuHandler : AbstractMenuHandler
 		{
 			return;
 		}
-		bool flag = this.hasAnyUnlocks();
+		bool showExtras = this.hasAnyUnlocks();
 		// The menu widens from 780 to 1000 to fit the extras column.
-		MenuBuilder.startMenu(this.headerImage, this.headerBg, (!flag) ? 780.0 : 1000.0, 0);
+		MenuBuilder.startMenu(this.headerImage, this.headerBg, (!showExtras) ? 780.0 : 1000.0, 0);
 		object gameStateScript = this.gameState.GetComponent("GameStateScript");
 		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 		if (MenuBuilder.createImageButton(null, "carSelectImagePrivotro"))
@@ -61,7 +61,7 @@ public class CarMenuHandler : AbstractMenuHandler
 			}, typeof(MonoBehaviour));
 			this.startGame();
 		}
-		if (flag)
+		if (showExtras)
 		{
 			GUILayout.BeginVertical(new GUILayoutOption[0]);
 			// Extras are shown when unlocked but in a demo build clicking them never starts the
@@ -102,12 +102,12 @@ public class CarMenuHandler : AbstractMenuHandler
 				GameData.unlocks[0]
 			})))
 			{
-				string text = "carSelectImageExtraSchoolbus";
+				string style = "carSelectImageExtraSchoolbus";
 				if (GameData.isDemoRelease())
 				{
-					text = text + "Demo";
+					style = style + "Demo";
 				}
-				if (MenuBuilder.createImageButton(null, text) && !GameData.isDemoRelease())
+				if (MenuBuilder.createImageButton(null, style) && !GameData.isDemoRelease())
 				{
 					UnityRuntimeServices.Invoke(gameStateScript, "setCarType", new object[]
 					{
@@ -141,25 +141,25 @@ public class CarMenuHandler : AbstractMenuHandler
 	public virtual bool hasAnyUnlocks()
 	{
 		object gameStateScript = this.gameState.GetComponent("GameStateScript");
-		object obj = RuntimeServices.Invoke(gameStateScript, "hasUnlock", new object[]
+		object hasUnlock = RuntimeServices.Invoke(gameStateScript, "hasUnlock", new object[]
 		{
 			GameData.unlocks[2]
 		});
-		if (!RuntimeServices.ToBool(obj))
+		if (!RuntimeServices.ToBool(hasUnlock))
 		{
-			obj = RuntimeServices.Invoke(gameStateScript, "hasUnlock", new object[]
+			hasUnlock = RuntimeServices.Invoke(gameStateScript, "hasUnlock", new object[]
 			{
 				GameData.unlocks[1]
 			});
 		}
-		if (!RuntimeServices.ToBool(obj))
+		if (!RuntimeServices.ToBool(hasUnlock))
 		{
-			obj = RuntimeServices.Invoke(gameStateScript, "hasUnlock", new object[]
+			hasUnlock = RuntimeServices.Invoke(gameStateScript, "hasUnlock", new object[]
 			{
 				GameData.unlocks[0]
 			});
 		}
-		return (bool)RuntimeServices.UnboxBoolean(obj);
+		return (bool)RuntimeServices.UnboxBoolean(hasUnlock);
 	}
 
 	/// <summary>

@@ -40,29 +40,29 @@ public class DialogTop5 : Dialog
 		int[] highScoreCars = HighScores.getHighScoreCars(this.level.id);
 		for (int i = 0; i < Extensions.get_length(highScoreTimes); i++)
 		{
-			float num = highScoreTimes[i];
-			string text = highScoreNames[i];
-			string text2 = GameStateScript.getTimeAsString(num);
+			float time = highScoreTimes[i];
+			string name = highScoreNames[i];
+			string timeText = GameStateScript.getTimeAsString(time);
 			// A non-positive time marks an empty slot, whose row is left blank but still takes 30
 			// px.
-			if (!((double)num > 0.0))
+			if (!((double)time > 0.0))
 			{
-				text2 = string.Empty;
-				text = string.Empty;
+				timeText = string.Empty;
+				name = string.Empty;
 			}
-			else if (text == string.Empty)
+			else if (name == string.Empty)
 			{
 				// A real time with no stored name is shown as "No name".
-				text = "No name";
+				name = "No name";
 			}
-			if (text != string.Empty)
+			if (name != string.Empty)
 			{
 				GUI.Label(new Rect((float)((double)this.dX + 25.0), (float)this.dY, 200f, 20f), (i + 1) + ".", "LargeText");
-				Rect position2 = new Rect((float)((double)this.dX + 280.0), (float)(this.dY + 2f), 32f, 32f);
+				Rect carIconPosition = new Rect((float)((double)this.dX + 280.0), (float)(this.dY + 2f), 32f, 32f);
 				// Car ids index texTrucks, so each stored car id needs an icon there.
-				GUI.Label(position2, this.ui.texTrucks[highScoreCars[i]]);
-				GUI.Label(new Rect((float)((double)this.dX + 50.0), (float)this.dY, 200f, 20f), text, "LargeText");
-				GUI.Label(new Rect((float)((double)this.dX + 200.0), (float)this.dY, 200f, 20f), text2, "LargeText");
+				GUI.Label(carIconPosition, this.ui.texTrucks[highScoreCars[i]]);
+				GUI.Label(new Rect((float)((double)this.dX + 50.0), (float)this.dY, 200f, 20f), name, "LargeText");
+				GUI.Label(new Rect((float)((double)this.dX + 200.0), (float)this.dY, 200f, 20f), timeText, "LargeText");
 			}
 			this.dY = this.dY + 30f;
 		}

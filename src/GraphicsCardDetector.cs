@@ -57,14 +57,14 @@ public class GraphicsCardDetector
 			return true;
 		}
 		// Names are lowercased so they match the lowercase lists.
-		string text = SystemInfo.graphicsDeviceName.ToLower();
-		string text2 = SystemInfo.graphicsDeviceVendor.ToLower();
-		if (text2.Contains("intel") && StringTools.stringContainsAny(text, slowIntelCards))
+		string deviceName = SystemInfo.graphicsDeviceName.ToLower();
+		string vendor = SystemInfo.graphicsDeviceVendor.ToLower();
+		if (vendor.Contains("intel") && StringTools.stringContainsAny(deviceName, slowIntelCards))
 		{
 			Debug.Log("Slow Intel card detected");
 			return true;
 		}
-		if (text2.Contains("nvidia") && StringTools.stringContainsAny(text, slowNvidiaCards))
+		if (vendor.Contains("nvidia") && StringTools.stringContainsAny(deviceName, slowNvidiaCards))
 		{
 			Debug.Log("Slow NVIDIA card detected");
 			return true;

@@ -15,12 +15,12 @@ public class FlipBridgeScript : MonoBehaviour {
 		// Sine oscillation. The phase offsets bridges that share the same speed.
 		float value = Mathf.Sin(flipSpeed * (Time.timeSinceLevelLoad + flipPhase)) * flipAmount;
 		float flip = flipMult.x * value;
-		Quaternion temp1 = transform.localRotation;
+		Quaternion rotation = transform.localRotation;
         Quaternion q;
         // The quaternion components are written directly, without renormalising, so flipAmount
         // should stay small for the rotation to look like a tilt about that axis.
-        temp1.x = flip;
-		transform.localRotation = temp1;
+        rotation.x = flip;
+		transform.localRotation = rotation;
 		flip = flipMult.y * value;
 		q = transform.localRotation;
         q.y = flip;
@@ -190,12 +190,12 @@ public class CameraMain : MonoBehaviour {
             camPos = transform.position;
             camPos.y = targetPos.y;
             transform.position = camPos;
-            float waterHeight = getTerrainHeight(transform.position.x, transform.position.z);
+            float groundHeight = getTerrainHeight(transform.position.x, transform.position.z);
             // Keeps the camera at least 1.5 units above the ground below it.
-            if (transform.position.y < waterHeight + 1.5f)
+            if (transform.position.y < groundHeight + 1.5f)
             {
                 camPos = transform.position;
-                camPos.y = waterHeight + 1.5f;
+                camPos.y = groundHeight + 1.5f;
                 transform.position = camPos;
             }
             
@@ -209,12 +209,12 @@ public class CameraMain : MonoBehaviour {
 	
 	private float getTerrainHeight(float x, float z){
 		RaycastHit[] hits = null;
-		Vector3 dir = new Vector3(x, 2000, z);
-		Vector3 vec = Vector3.up;
-		vec.y = -1;
+		Vector3 origin = new Vector3(x, 2000, z);
+		Vector3 direction = Vector3.up;
+		direction.y = -1;
 		// Casts down from a height of 2000 over 4000 units. The hits are sorted by distance and the
 		// last, lowest one is used as the ground, and -2000 is returned when nothing is hit.
-		hits = Physics.RaycastAll(dir,vec,4000, ~(1 << LayerMask.NameToLayer("WaterLevel")));
+		hits = Physics.RaycastAll(origin,direction,4000, ~(1 << LayerMask.NameToLayer("WaterLevel")));
 		Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		if(hits.Length > 0) return hits[hits.Length - 1].point.y;
 		return -2000;
