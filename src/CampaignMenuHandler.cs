@@ -61,7 +61,7 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		// Scrolls so the last played level's row is in view, one row above it where there is one.
 		// Integer division makes ids 2..4 give row 0 and id 5 give row 1, i.e. 260 px; ids 0 and 1
 		// give a negative row, clamped to 0 below.
-		float scrollY = (float)Mathf.Floor((float)((this.getLastPlayedLevelId() - 2) / 3)) * (float)LEVEL_BUTTON_SIZE_Y;
+		float scrollY = Mathf.Floor((this.getLastPlayedLevelId() - 2) / 3) * (float)LEVEL_BUTTON_SIZE_Y;
 		if (scrollY < 0f)
 		{
 			scrollY = 0f;
@@ -79,25 +79,25 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		}
 		// Scroll box width is one button per column plus 50 px; with 3 columns that is 280*3+50 =
 		// 890.
-		double boxWidth = LEVEL_BUTTON_SIZE_X * (double)LEVEL_BUTTONS_PER_ROW + 50.0;
+		double boxWidth = LEVEL_BUTTON_SIZE_X * LEVEL_BUTTONS_PER_ROW + 50.0;
 		MenuBuilder.startMenu(this.headerImage, this.headerBg, boxWidth, -30);
 		// Mouse position converted to unscaled menu coordinates with y measured from the top,
 		// matching the GUI layout space.
-		int mouseY = (int)(((float)Screen.height - Input.mousePosition.y) / (float)MenuBuilder.getScale());
-		int mouseX = (int)(Input.mousePosition.x / (float)MenuBuilder.getScale());
+		int mouseY = (int)((Screen.height - Input.mousePosition.y) / MenuBuilder.getScale());
+		int mouseX = (int)(Input.mousePosition.x / MenuBuilder.getScale());
 		// Hover scrolling only applies when no Top 5 dialog is open, no menu animation runs, and
 		// the pointer is inside the box width minus 25 px.
-		if (!this.top5Dialog.isEnabled() && !MenuBuilder.isAnimating() && (float)mouseX > (float)MenuBuilder.getMenuStartX() && (float)mouseX < (float)MenuBuilder.getMenuStartX() + boxWidth - 25.0)
+		if (!this.top5Dialog.isEnabled() && !MenuBuilder.isAnimating() && mouseX > (float)MenuBuilder.getMenuStartX() && mouseX < (float)MenuBuilder.getMenuStartX() + boxWidth - 25.0)
 		{
 			// Top tenth of the scroll box (plus 30 px above it) scrolls up; bottom tenth (plus 30
 			// px below) scrolls down. With a 500 px box each zone is 50 px plus the margin.
-			if (mouseY > MenuBuilder.getMenuStartY() - 30 && (float)mouseY < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f)
+			if (mouseY > MenuBuilder.getMenuStartY() - 30 && mouseY < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f)
 			{
-				this.scrollPosition.y = (float)((double)this.scrollPosition.y - this.mouseScrollSpeed * (double)Time.deltaTime);
+				this.scrollPosition.y = (float)(this.scrollPosition.y - this.mouseScrollSpeed * Time.deltaTime);
 			}
-			else if ((float)mouseY < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize + 30f && (float)mouseY > (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f * 9f)
+			else if (mouseY < (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize + 30f && mouseY > (float)MenuBuilder.getMenuStartY() + this.scrollBoxSize / 10f * 9f)
 			{
-				this.scrollPosition.y = (float)((double)this.scrollPosition.y + this.mouseScrollSpeed * (double)Time.deltaTime);
+				this.scrollPosition.y = (float)(this.scrollPosition.y + this.mouseScrollSpeed * Time.deltaTime);
 			}
 		}
 		this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[]
@@ -123,11 +123,11 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		// levels in rows of 3 add 2 spaces.
 		if (i % LEVEL_BUTTONS_PER_ROW > 0)
 		{
-			int emptySlots = (int)((double)LEVEL_BUTTONS_PER_ROW - (double)i % (double)LEVEL_BUTTONS_PER_ROW);
+			int emptySlots = LEVEL_BUTTONS_PER_ROW - i % LEVEL_BUTTONS_PER_ROW;
 			while (emptySlots > 0)
 			{
 				GUILayout.Space((float)LEVEL_BUTTON_SIZE_X);
-				emptySlots = (int)((float)emptySlots - 1f);
+				emptySlots--;
 			}
 		}
 		GUILayout.EndHorizontal();
@@ -184,16 +184,15 @@ public class CampaignMenuHandler : AbstractMenuHandler
 		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 		GUILayout.BeginVertical(new GUILayoutOption[0]);
 		MenuBuilder.createShadedLabel(" " + dat.printableName, LEVEL_BUTTON_SIZE_X * 0.5, "largeText");
-		Texture texture;
+		Texture icon;
 		if (GameData.isDemoRelease())
 		{
-			texture = this.levelIconsDemo[dat.id];
+			icon = this.levelIconsDemo[dat.id];
 		}
 		else
 		{
-			texture = this.levelIcons[dat.id];
+			icon = this.levelIcons[dat.id];
 		}
-		Texture icon = texture;
 		if (MenuBuilder.createImageButton(icon, "levelIconButton", this.isOpen(dat)))
 		{
 			this.startLevel(dat);

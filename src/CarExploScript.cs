@@ -30,7 +30,6 @@ public class CarExploScript : MonoBehaviour {
                 exploded = true;
                 if(gameState != null)
                 {
-                    GameStateScript script = (GameStateScript)gameState.GetComponent("GameStateScript");
                     // Each car explodes once, so it adds exactly one to the crash tally that the
                     // crash mission reads.
                     GameStateScript.main.playerCrashedCars += 1;

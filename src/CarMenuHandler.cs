@@ -159,7 +159,7 @@ public class CarMenuHandler : AbstractMenuHandler
 				GameData.unlocks[0]
 			});
 		}
-		return (bool)RuntimeServices.UnboxBoolean(hasUnlock);
+		return RuntimeServices.UnboxBoolean(hasUnlock);
 	}
 
 	/// <summary>

@@ -8,7 +8,7 @@ using UnityEngine;
 public class CarScript2D : MonoBehaviour {
 	public GameObject gameState;
 	public int playerId = 0;
-	public object checkPoints;
+	public CheckPoints checkPoints;
 	public float waterLevel = 0;
 	public Skidmarks skidmarks;
 	public ParticleEmitter waterBR;
@@ -119,7 +119,7 @@ public class CarScript2D : MonoBehaviour {
 	/// begun, and restores the level's bodies.
 	/// </summary>
 	public void resetCar () {
-		int isFirst = ((CheckPoints) checkPoints).tryReset();
+		int isFirst = checkPoints.tryReset();
 		if (isFirst == 1 || checkPointLast == null)
 			transform.position = startPosition;
 		else

@@ -40,8 +40,8 @@ public class CheckPoints : MonoBehaviour
         activeCheckPoint = 0;
         trackTime = 0;
         // A negative best or last time means no lap has finished yet.
-        trackTimeBest = 1 * -1;
-        trackTimeLast = 1 * -1;
+        trackTimeBest = -1;
+        trackTimeLast = -1;
         totalTime = 0;
         raceState = 0;
     }
@@ -151,15 +151,11 @@ public class CheckPoints : MonoBehaviour
         activeCheckPoint = 0;
         int length = worldObjects.Length;
         checkPoints = new CheckPoint[length];
-        float startPos = Screen.width / guiGfxSize;
-        float step = 1f/guiGfxSize;
-        float guiCheckPointPos = 1.0f - (length)*step;
         for (int a = 0; a < length; a++)
         {
             checkPoints[a] = new CheckPoint();
             checkPoints[a].obj = worldObjects[a];
             checkPoints[a].obj.renderer.material = materialInactive;
-            guiCheckPointPos += step;
         }
         checkPoints[0].obj.renderer.material = materialActive;
     }

@@ -41,8 +41,8 @@ public class Dialog
 	/// </summary>
 	public virtual void setSize(float xs, float ys)
 	{
-		this.pos.x = ((float)Screen.width - xs) / 2f;
-		this.pos.y = ((float)Screen.height - ys) / 2f;
+		this.pos.x = (Screen.width - xs) / 2f;
+		this.pos.y = (Screen.height - ys) / 2f;
 		this.pos.width = xs;
 		this.pos.height = ys;
 	}
@@ -130,7 +130,7 @@ public class Dialog
 			{
 				this.buttonPressed = true;
 			}
-			this.dY = (float)((double)this.dY + 45.0);
+			this.dY = this.dY + 45f;
 		}
 		if (this.continuePossibility)
 		{

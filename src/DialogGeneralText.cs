@@ -32,12 +32,12 @@ public class DialogGeneralText : Dialog
 	public override void drawDialogContent()
 	{
 		this.dY = this.dY + 10f;
-		GUI.Label(new Rect((float)((double)this.dX + 20.0), (float)this.dY, 400f, 40f), this.header, "largeText");
+		GUI.Label(new Rect(this.dX + 20f, this.dY, 400f, 40f), this.header, "largeText");
 		this.dY = this.dY + 80f;
-		Rect position = new Rect((float)((double)this.dX + 30.0), (float)this.dY, 350f, 200f);
+		Rect position = new Rect(this.dX + 30f, this.dY, 350f, 200f);
 		// activeTextIndex must be a valid index into the texts given to setContent.
 		GUI.TextArea(position, this.content[this.activeTextIndex]);
-		this.dX = (float)((double)this.dX + 40.0);
-		this.dY = (float)((double)this.dY + 200.0);
+		this.dX = this.dX + 40f;
+		this.dY = this.dY + 200f;
 	}
 }

@@ -28,13 +28,13 @@ public class DialogTop5 : Dialog
 	public override void drawDialogContent()
 	{
 		this.dY = this.dY + 10f;
-		GUI.Label(new Rect((float)((double)this.dX + 120.0), (float)this.dY, 250f, 40f), this.level.printableName, "largeText");
+		GUI.Label(new Rect(this.dX + 120f, this.dY, 250f, 40f), this.level.printableName, "largeText");
 		this.dY = this.dY + 30f;
 		// The Top 5 header image is drawn at half its size.
-		Rect position = new Rect((float)((double)this.dX + 120.0), (float)((double)this.dY + 40.0), (float)((double)this.ui.texTop5.width * 0.5), (float)((double)this.ui.texTop5.height * 0.5));
+		Rect position = new Rect(this.dX + 120f, this.dY + 40f, this.ui.texTop5.width * 0.5f, this.ui.texTop5.height * 0.5f);
 		GUI.Label(position, this.ui.texTop5);
 		this.dY = this.dY + 100f;
-		this.dX = (float)((double)this.dX + 40.0);
+		this.dX = this.dX + 40f;
 		string[] highScoreNames = HighScores.getHighScoreNames(this.level.id);
 		float[] highScoreTimes = HighScores.getHighScoreTimes(this.level.id);
 		int[] highScoreCars = HighScores.getHighScoreCars(this.level.id);
@@ -45,7 +45,7 @@ public class DialogTop5 : Dialog
 			string timeText = GameStateScript.getTimeAsString(time);
 			// A non-positive time marks an empty slot, whose row is left blank but still takes 30
 			// px.
-			if (!((double)time > 0.0))
+			if (!(time > 0f))
 			{
 				timeText = string.Empty;
 				name = string.Empty;
@@ -57,12 +57,12 @@ public class DialogTop5 : Dialog
 			}
 			if (name != string.Empty)
 			{
-				GUI.Label(new Rect((float)((double)this.dX + 25.0), (float)this.dY, 200f, 20f), (i + 1) + ".", "LargeText");
-				Rect carIconPosition = new Rect((float)((double)this.dX + 280.0), (float)(this.dY + 2f), 32f, 32f);
+				GUI.Label(new Rect(this.dX + 25f, this.dY, 200f, 20f), (i + 1) + ".", "LargeText");
+				Rect carIconPosition = new Rect(this.dX + 280f, this.dY + 2f, 32f, 32f);
 				// Car ids index texTrucks, so each stored car id needs an icon there.
 				GUI.Label(carIconPosition, this.ui.texTrucks[highScoreCars[i]]);
-				GUI.Label(new Rect((float)((double)this.dX + 50.0), (float)this.dY, 200f, 20f), name, "LargeText");
-				GUI.Label(new Rect((float)((double)this.dX + 200.0), (float)this.dY, 200f, 20f), timeText, "LargeText");
+				GUI.Label(new Rect(this.dX + 50f, this.dY, 200f, 20f), name, "LargeText");
+				GUI.Label(new Rect(this.dX + 200f, this.dY, 200f, 20f), timeText, "LargeText");
 			}
 			this.dY = this.dY + 30f;
 		}

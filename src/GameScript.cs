@@ -18,14 +18,12 @@ public class GameScript : MonoBehaviour
 	public void putChildsToSleep (GameObject root, GameStateScript state)
 	{
 		Transform[] childs = (Transform[])root.GetComponentsInChildren(typeof(Transform));
-		int count=0;
 		foreach( Transform child in childs) 
 		{	
 			if(child.rigidbody != null)
 			{
 				child.rigidbody.Sleep();
 				state.resetSleeper(child.rigidbody);
-				count++;
 			}
 		}
 	}
@@ -62,72 +60,71 @@ public class GameScript : MonoBehaviour
 	{	
 		
 		MouseTools.hideCursor();
-		object state = gameState.GetComponent("GameStateScript");
-		object uiState = gameState.GetComponent("InGameUIScript");
+		GameStateScript state = (GameStateScript)gameState.GetComponent("GameStateScript");
 
 		// Must run before the car is spawned so the player truck is not recorded and reset with
 		// the level objects.
-		resetInitAllRigidBodies ((GameStateScript)state);
+		resetInitAllRigidBodies (state);
 		
 		
 		// A missing "sleeper" tag leaves sleep null; the exception is swallowed and the level
 		// simply has no sleepers.
 		try {
-			GameObject sleep = (GameObject)GameObject.FindWithTag ("sleeper");
-			putChildsToSleep(sleep, (GameStateScript)state);
+			GameObject sleep = GameObject.FindWithTag ("sleeper");
+			putChildsToSleep(sleep, state);
 		}
 		catch (Exception ) { }
 		
-		object type = ((GameStateScript)state).getCarType();
+		int type = state.getCarType();
 		// The saved car type indexes playerTypes directly, so it must be below playerTypes.Length.
-		player = (Transform)UnityEngine.Object.Instantiate(((GameStateScript)state).playerTypes[((Int32)type)], playerPosition.position, Quaternion.identity);
+		player = (Transform)UnityEngine.Object.Instantiate(state.playerTypes[type], playerPosition.position, Quaternion.identity);
 
-		((GameStateScript)state).setCar( ((CarScript2D)player.GetComponent(typeof(CarScript2D))) );
-		((UnityEngine.Object)player).name="TheCar";
+		state.setCar( (CarScript2D)player.GetComponent(typeof(CarScript2D)) );
+		player.name="TheCar";
 		
-		object cmscript = ( (CameraMain) (((Component) cam).GetComponent("CameraMain")) );
-		((CameraMain)cmscript).body = (Rigidbody)((UnityEngine.Component)player).GetComponent("Rigidbody");
+		CameraMain cmscript = (CameraMain)cam.GetComponent("CameraMain");
+		cmscript.body = (Rigidbody)player.GetComponent("Rigidbody");
 	
-		object cps = ((UnityEngine.Component)this).GetComponent("CheckPoints");
+		CheckPoints cps = (CheckPoints)GetComponent("CheckPoints");
 		if(cps!=null)
 		{
-			((CheckPoints)cps).worldCamera = cam;
-			((CheckPoints)cps).worldPlayer = player;
+			cps.worldCamera = cam;
+			cps.worldPlayer = player;
 		}
 		
-		object mcc = ((UnityEngine.Component)this).GetComponent("MissionCarCrash");
+		MissionCarCrash mcc = (MissionCarCrash)GetComponent("MissionCarCrash");
 		if(mcc!=null)
 		{
-			((MissionCarCrash)mcc).worldPlayer = player;
-			((MissionCarCrash)mcc).worldCamera = cam;
+			mcc.worldPlayer = player;
+			mcc.worldCamera = cam;
 		}
 
-		object mj = ((UnityEngine.Component)this).GetComponent("MissionJump");
+		MissionJump mj = (MissionJump)GetComponent("MissionJump");
 		if(mj!=null)
 		{
-			((MissionJump)mj).worldPlayer = player;
-			((MissionJump)mj).worldCamera = cam;
+			mj.worldPlayer = player;
+			mj.worldCamera = cam;
 		}
 
-		object nscript = ((UnityEngine.Component)this).GetComponent("ContinuousNitro");
+		ContinuousNitro nscript = (ContinuousNitro)GetComponent("ContinuousNitro");
 		if(nscript!=null)
-			((ContinuousNitro)nscript).worldPlayer = player;
+			nscript.worldPlayer = player;
 
 		// playerId 0 is the slot checkPointEntered treats as the player when computing the current
 		// place.
-		object cs = ( (CarScript2D) (player.GetComponent("CarScript2D")));
-		((CarScript2D)cs).gameState = gameState;
-		((CarScript2D)cs).playerId = 0;
-		((CarScript2D)cs).enableLights(isCarLightsOn);
-		((CarScript2D)cs).checkPoints = cps;
-		((CarScript2D)cs).waterLevel = ((GameStateScript)state).waterLevel;
+		CarScript2D cs = (CarScript2D)player.GetComponent("CarScript2D");
+		cs.gameState = gameState;
+		cs.playerId = 0;
+		cs.enableLights(isCarLightsOn);
+		cs.checkPoints = cps;
+		cs.waterLevel = state.waterLevel;
 		
-		object ps = (object)((UnityEngine.Component)state).GetComponent("PraiseScript");
+		PraiseScript ps = (PraiseScript)state.GetComponent("PraiseScript");
 		if(ps!=null)
-			((PraiseScript)ps).cam = (Camera)((UnityEngine.Component)cam).GetComponent(typeof(Camera));
+			ps.cam = (Camera)cam.GetComponent(typeof(Camera));
 		
 		
-		((GameStateScript)state).setInGame(true);
+		state.setInGame(true);
 	}
 
 }

@@ -224,8 +224,6 @@ public void checkPointEntered(int playerId)
 /// main each time.
 /// </summary>
 public void Awake(){
-	int levelAmount = (int)GameData.getLevelAmount();
-	
 	if(main == null)
 	{
 		DontDestroyOnLoad(this);

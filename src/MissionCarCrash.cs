@@ -25,7 +25,6 @@ public class MissionCarCrash : MonoBehaviour {
 	public void FixedUpdate()
     {
         CarScript2D car = (CarScript2D)worldPlayer.GetComponent("CarScript2D");
-        GameStateScript state = (GameStateScript)gameState.GetComponent("GameStateScript");
         GUIInstance.text = "Crashed: " + GameStateScript.main.playerCrashedCars + "/" + maxCrashAmount;
         timeLeft -= Time.fixedDeltaTime;
         bool skip = false;

@@ -9,7 +9,6 @@ public class MovietextureScript : MonoBehaviour {
 	public bool playSound;
 	public Material lowQualityMaterial;
 	public void Awake () {
-		MovietextureScript self = this;
 		// At low quality the movie is never looped or started, so play and isPlaying then depend
 		// on what lowQualityMaterial holds.
 		if (QualitySettings.currentLevel == QualityLevel.Fastest || QualitySettings.currentLevel == QualityLevel.Fast) {
@@ -19,7 +18,7 @@ public class MovietextureScript : MonoBehaviour {
 				((MovieTexture) renderer.material.mainTexture).loop = true;
 
 			if (playOnAwake)
-				self.play();
+				play();
 
 		}
 	}

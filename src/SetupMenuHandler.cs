@@ -33,7 +33,7 @@ public class SetupMenuHandler : AbstractMenuHandler {
 
 		// Background box height grows by 17 pixels per unlocked feature; with three unlocks it is
 		// 361.
-		int height = (int) (310 + data.Length * 17);
+		int height = 310 + data.Length * 17;
 		GUILayout.Box("", "menuListBG",GUILayout.Width(480),GUILayout.Height(height));
 		// Negative space draws the controls on top of the box.
 		GUILayout.Space(height * -1);

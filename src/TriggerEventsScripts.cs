@@ -249,7 +249,7 @@ public class ExplosionTrigger : MonoBehaviour {
         // Explodes only on the first pass of the car. Needs an AudioSource on this object.
         if (isTriggered)return;
         isTriggered = true;
-        Transform exp = (Transform)Instantiate(explosion, transform.position, transform.rotation);
+        Instantiate(explosion, transform.position, transform.rotation);
         transform.audio.Play();
 	}
 }
