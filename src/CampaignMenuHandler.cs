@@ -100,13 +100,9 @@ public class CampaignMenuHandler : AbstractMenuHandler
 				this.scrollPosition.y = (float)(this.scrollPosition.y + this.mouseScrollSpeed * Time.deltaTime);
 			}
 		}
-		this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[]
-		{
-			GUILayout.Width((float)boxWidth),
-			GUILayout.Height(this.scrollBoxSize)
-		});
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, GUILayout.Width((float)boxWidth), GUILayout.Height(this.scrollBoxSize));
+		GUILayout.BeginVertical();
+		GUILayout.BeginHorizontal();
 		int i;
 		for (i = 0; i < GameData.getLevelAmount(); i++)
 		{
@@ -115,7 +111,7 @@ public class CampaignMenuHandler : AbstractMenuHandler
 			if (i % LEVEL_BUTTONS_PER_ROW == 0 && i > 0)
 			{
 				GUILayout.EndHorizontal();
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 			}
 			this.createLevelButton(GameData.getLevels()[i]);
 		}
@@ -179,10 +175,10 @@ public class CampaignMenuHandler : AbstractMenuHandler
 	public virtual void createLevelButton(LevelData dat)
 	{
 		object gameStateScript = this.gameState.GetComponent("GameStateScript");
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
-		GUILayout.Label(string.Empty, "levelButtonBg", new GUILayoutOption[0]);
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
+		GUILayout.Label(string.Empty, "levelButtonBg");
+		GUILayout.BeginHorizontal();
+		GUILayout.BeginVertical();
 		MenuBuilder.createShadedLabel(" " + dat.printableName, LEVEL_BUTTON_SIZE_X * 0.5, "largeText");
 		Texture icon;
 		if (GameData.isDemoRelease())
@@ -198,8 +194,8 @@ public class CampaignMenuHandler : AbstractMenuHandler
 			this.startLevel(dat);
 		}
 		GUILayout.EndVertical();
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
-		GUILayout.Label(this.medals[HighScores.getBestMedal(dat.id)], new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
+		GUILayout.Label(this.medals[HighScores.getBestMedal(dat.id)]);
 		GUILayout.Space(-15f);
 		// The record, and the Top 5 button with it, appear only when a saved result for this level
 		// exists.

@@ -52,7 +52,7 @@ public class CarMenuHandler : AbstractMenuHandler
 		// The menu widens from 780 to 1000 to fit the extras column.
 		MenuBuilder.startMenu(this.headerImage, this.headerBg, (!showExtras) ? 780.0 : 1000.0, 0);
 		object gameStateScript = this.gameState.GetComponent("GameStateScript");
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		if (MenuBuilder.createImageButton(null, "carSelectImagePrivotro"))
 		{
 			UnityRuntimeServices.Invoke(gameStateScript, "setCarType", new object[]
@@ -63,7 +63,7 @@ public class CarMenuHandler : AbstractMenuHandler
 		}
 		if (showExtras)
 		{
-			GUILayout.BeginVertical(new GUILayoutOption[0]);
+			GUILayout.BeginVertical();
 			// Extras are shown when unlocked but in a demo build clicking them never starts the
 			// game.
 			if (RuntimeServices.ToBool(RuntimeServices.Invoke(gameStateScript, "hasUnlock", new object[]

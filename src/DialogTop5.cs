@@ -38,7 +38,7 @@ public class DialogTop5 : Dialog
 		string[] highScoreNames = HighScores.getHighScoreNames(this.level.id);
 		float[] highScoreTimes = HighScores.getHighScoreTimes(this.level.id);
 		int[] highScoreCars = HighScores.getHighScoreCars(this.level.id);
-		for (int i = 0; i < Extensions.get_length(highScoreTimes); i++)
+		for (int i = 0; i < highScoreTimes.Length; i++)
 		{
 			float time = highScoreTimes[i];
 			string name = highScoreNames[i];

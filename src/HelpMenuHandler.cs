@@ -33,18 +33,14 @@ public class HelpMenuHandler : AbstractMenuHandler
 	public virtual void OnGUI()
 	{
 		MenuBuilder.startMenu(this.headerImage, this.headerBg, 800.0, -20);
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		// The background box is drawn first, then a negative space of its own width pulls the
 		// buttons and page image back over it.
 		GUILayout.Space(-100f);
-		GUILayout.Box(string.Empty, "menuListBG", new GUILayoutOption[]
-		{
-			GUILayout.Width(950f),
-			GUILayout.Height(500f)
-		});
+		GUILayout.Box(string.Empty, "menuListBG", GUILayout.Width(950f), GUILayout.Height(500f));
 		GUILayout.Space(-950f);
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
+		GUILayout.BeginVertical();
 		GUILayout.Space(40f);
 		GUILayout.Space(40f);
 		// Each page button also resets the scroll position to the top.
@@ -77,7 +73,7 @@ public class HelpMenuHandler : AbstractMenuHandler
 			MenuManager.changeMenu(this.mainMenu);
 		}
 		GUILayout.EndVertical();
-		GUILayout.Label(this.helpTextures[this.selectedHelp], "helpImage", new GUILayoutOption[0]);
+		GUILayout.Label(this.helpTextures[this.selectedHelp], "helpImage");
 		GUILayout.EndHorizontal();
 		GUILayout.EndHorizontal();
 		MenuBuilder.createSpace(10);

@@ -124,9 +124,4 @@ namespace UnityScript.Lang
 		public void RemoveAt(int index) => items.RemoveAt(index);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) => a.Length;
-	}
 }
