@@ -221,7 +221,7 @@ public class MenuBuilder : MonoBehaviour {
 			else
 				buttonText = enableText;
 			
-			bool pressed = createSmallButton2(buttonText);
+			bool pressed = createKnobButton(buttonText);
 		GUILayout.EndHorizontal();
 		return pressed;
 	}
@@ -240,7 +240,7 @@ public class MenuBuilder : MonoBehaviour {
 		GUILayout.EndHorizontal();
 	}
 	
-	public static bool createSmallButton2 (string name) {
+	public static bool createKnobButton (string name) {
 		GUILayout.BeginHorizontal();
 			bool pressed = GUILayout.Button("", "KnobButton");
 			if (pressed)
