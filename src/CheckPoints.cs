@@ -71,7 +71,7 @@ public class CheckPoints : MonoBehaviour
         currentLap++;
         CarScript2D car = (CarScript2D)worldPlayer.GetComponent("CarScript2D");
         // A result of 2 from raceEnd greys out the camera.
-        raceState = (int)car.raceEnd(currentLap, totalTime);
+        raceState = car.raceEnd(currentLap, totalTime);
         if (raceState == 2)
         {
             GrayscaleEffect gray = (GrayscaleEffect)worldCamera.GetComponent(typeof(GrayscaleEffect));

@@ -151,7 +151,6 @@ public class CameraMain : MonoBehaviour {
             if (speed > 1) speed = 1;
             // Wanted distance grows from 18 at rest to 36 at full speed, plus distanceAdd.
             float wantedDist = 18 + 18 * speed + distanceAdd;
-            float wantedAngle = 15 - 13 * (1-speed);
             // Moves 4% of the way toward the wanted distance each step.
             distance = (float)(wantedDist * DISTANCE_SCALE_SPEED + distance * (1 - DISTANCE_SCALE_SPEED));
             float y1 = targetTransform.position.y;
