@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class StandAloneJobsTest : GameTest {
+public class StandAloneScriptsTest : GameTest {
 	class FullScreen : DialogFullScreen {
 		public float[] at () => new[] { pos.x, pos.y, dX, dY };
 	}
