@@ -317,10 +317,10 @@ public void resetInit()
 	
 	for (int i = 0; i < amount; i++) 
 	{
-		Transform TempTransform = resetedObjects[i].transform;
+		Transform transf = resetedObjects[i].transform;
 		
-		resetedPositions[i] = TempTransform.position;
-		resetedRotations[i] = TempTransform.rotation;
+		resetedPositions[i] = transf.position;
+		resetedRotations[i] = transf.rotation;
 	}
 }
 
@@ -332,10 +332,10 @@ public void resetObjects(int isFirst)
 	int amount= resetedObjects.Length;
 	for (int i = 0; i < amount; i++) 
 	{
-		Transform TempTransform = resetedObjects[i].transform;
+		Transform transf = resetedObjects[i].transform;
 			
-		TempTransform.position = resetedPositions[i];
-		TempTransform.rotation = resetedRotations[i];
+		transf.position = resetedPositions[i];
+		transf.rotation = resetedRotations[i];
 		
 		Rigidbody rb = resetedObjects[i].rigidbody;
 		if(rb != null)
