@@ -27,7 +27,6 @@ namespace UnityEngine
 		{
 			if (clip != null) Debug.Log("Play " + clip.name);
 		}
-		public void Stop() => playing = false;
 	}
 
 	public class AudioListener : Behaviour

@@ -133,7 +133,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		public string data { get; private set; } = "";
-		public string text => data;
 		public string error { get; private set; }
 
 		public WWW(string url)

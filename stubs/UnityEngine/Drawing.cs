@@ -12,7 +12,6 @@ namespace UnityEngine
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
 	}
 
 	public class Shader : Object
@@ -23,9 +22,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
-		public Material() { }
-		public Material(Material source) { name = source.name; mainTexture = source.mainTexture; color = source.color; }
 	}
 
 	public class Renderer : Component
@@ -74,11 +70,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Light : Behaviour
-	{
-		public float intensity = 1f;
-		public Color color = Color.white;
-	}
+	public class Light : Behaviour { }
 
 	public class ParticleEmitter : Component
 	{
@@ -86,7 +78,6 @@ namespace UnityEngine
 		public bool emit = true;
 		public float minEmission, maxEmission;
 		public int particleCount;
-		public void Emit() => particleCount++;
 		public void Emit(int count) => particleCount += count;
 	}
 }

@@ -17,9 +17,6 @@ namespace UnityEngine
 	{
 		public static GUISkin skin;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static Color color = Color.white;
-		public static bool enabled = true;
-		public static int depth;
 
 		// Host hooks: the controls drawn this frame, the input given to one control of the next frame.
 		public static List<GUIControl> controls = new List<GUIControl>();
@@ -40,7 +37,7 @@ namespace UnityEngine
 		// Records the control; true when it is the one given this frame's input.
 		internal static bool Draw(string kind, string text, GUIStyle style, out object input)
 		{
-			bool hit = controls.Count == inputIndex && enabled;
+			bool hit = controls.Count == inputIndex;
 			controls.Add(new GUIControl { kind = kind, text = text ?? "", style = style?.name ?? "" });
 			input = hit ? inputValue : null;
 			return hit;
@@ -69,11 +66,7 @@ namespace UnityEngine
 		public static string TextArea(Rect position, string text) => Edit("textarea", text, -1, null);
 	}
 
-	public sealed class GUILayoutOption
-	{
-		internal string type;
-		internal float value;
-	}
+	public sealed class GUILayoutOption { }
 
 	public static class GUILayout
 	{
@@ -108,8 +101,8 @@ namespace UnityEngine
 		public static void EndVertical() => Close("EndVertical");
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { Open(); return scrollPosition; }
 		public static void EndScrollView() => Close("EndScrollView");
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption { type = "width", value = width }; }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption { type = "height", value = height }; }
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 	}
 
 	public static class GUIUtility
@@ -126,7 +119,6 @@ namespace UnityEngine
 	{
 		public string name = "";
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) => name = other.name;
 		public static implicit operator GUIStyle(string str) { return str == null ? null : new GUIStyle { name = str }; }
 	}
 

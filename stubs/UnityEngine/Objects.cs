@@ -200,8 +200,6 @@ namespace UnityEngine
 		public Renderer renderer => GetComponent<Renderer>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
-		public Camera camera => GetComponent<Camera>();
-		public Light light => GetComponent<Light>();
 		public Collider collider => GetComponent<Collider>();
 	}
 
@@ -218,8 +216,6 @@ namespace UnityEngine
 		public Renderer renderer => go?.renderer;
 		public AudioSource audio => go?.audio;
 		public ParticleEmitter particleEmitter => go?.particleEmitter;
-		public Camera camera => go?.camera;
-		public Light light => go?.light;
 		public Collider collider => go?.collider;
 
 		public Component GetComponent(Type type) => go?.GetComponent(type);
@@ -258,10 +254,9 @@ namespace UnityEngine
 			return new Coroutine();
 		}
 		static void Run(IEnumerator e) { while (e.MoveNext()) if (e.Current is IEnumerator inner) Run(inner); }
-		public static void print(object message) => Debug.Log(message);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform par;
 		internal List<Transform> kids = new List<Transform>();
@@ -303,7 +298,6 @@ namespace UnityEngine
 				if ((t = t.Kids().FirstOrDefault(k => k.name == part)) == null) return null;
 			return t;
 		}
-		public IEnumerator GetEnumerator() => Kids().ToArray().GetEnumerator();
 
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 up => rotation * Vector3.up;

@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		internal Vector3 v, av;
 		internal bool sleeping;
-		public float mass = 1f, drag;
+		public float mass = 1f;
 		public bool isKinematic, useGravity = true;
 
 		// Setting a velocity or adding a force wakes the body.
@@ -19,9 +19,7 @@ namespace UnityEngine
 		public void WakeUp() => sleeping = false;
 		public bool IsSleeping() => sleeping;
 		public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
-		public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
 		public void AddTorque(Vector3 torque) => angularVelocity += torque / mass * Time.fixedDeltaTime;
-		public void AddTorque(float x, float y, float z) => AddTorque(new Vector3(x, y, z));
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f)
 		{
 			Vector3 d = transform.position - explosionPosition;
@@ -79,8 +77,6 @@ namespace UnityEngine
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Vector3 relativeVelocity;
 		public Collider collider;
-		public GameObject gameObject => collider?.gameObject;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	public struct ContactPoint
