@@ -45,6 +45,18 @@ public class GameTest {
 		return GUI.controls.Select(c => c.text).ToArray();
 	}
 
+	/// <summary>
+	/// Draws a dialog as a frame of its own, pressing the button drawn at or before press, and
+	/// returns what it drew.
+	/// </summary>
+	public static string[] draw (Dialog dialog, string press = null) {
+		if (press != null)
+			GUI.SetInput(Host.buttonBefore(press), true);
+		GUI.NewFrame();
+		dialog.draw();
+		return texts();
+	}
+
 	public static T find<T> () where T : Object {
 		return (T) Object.FindObjectOfType(typeof(T));
 	}

@@ -14,12 +14,6 @@ public class SavedProgressTest : GameTest {
 		Host.frames(2);
 	}
 
-	static string[] draw (DialogTop5 dialog) {
-		GUI.NewFrame();
-		dialog.draw();
-		return texts();
-	}
-
 	/// A gold result gives place, medal, record, the pending Top 5 entry with its truck and opens level 2.
 	[Fact]
 	public void finishedRaceIsSaved () {

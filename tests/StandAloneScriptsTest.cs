@@ -6,13 +6,6 @@ public class StandAloneScriptsTest : GameTest {
 		public float[] at () => new[] { pos.x, pos.y, dX, dY };
 	}
 
-	static void draw (Dialog dialog, string press = null) {
-		if (press != null)
-			GUI.SetInput(Host.buttonBefore(press), true);
-		GUI.NewFrame();
-		dialog.draw();
-	}
-
 	/// Extra button reported once, Continue closes, enableLimit stops at its count.
 	[Fact]
 	public void dialogButtonsAndOpenLimit () {
